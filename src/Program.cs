@@ -11,16 +11,16 @@ namespace JavaDocToXmlComment
         /// The leading tabs are captured so that the /// written in their place keeps the same
         /// indentation.
         /// </summary>
-        static Regex _javaDocPatternMiddleTag = new Regex(@"(\t{0,}) \* ", RegexOptions.Compiled);
+        static Regex _javaDocPatternMiddleTag = new Regex(@"^(\t{0,}) \* ", RegexOptions.Multiline | RegexOptions.Compiled);
         static Regex _javaDocPatternEndingTag = new Regex(@"(\t{0,}) \*/.*\n", RegexOptions.Compiled);
         /// <summary>
-        /// The class [\w|\s] accepts word characters, whitespace and a literal '|' up to the end of
-        /// the line, so a description with other punctuation fails to match and the tag is left as
+        /// The class [\w|\s-[\n]] accepts word characters, whitespace and a literal '|' up to the end
+        /// of the line, so a description with other punctuation fails to match and the tag is left as
         /// it is.
         /// </summary>
-        static Regex _javaDocPatternParam = new Regex(@"@param\s(\w{0,})\s?(([\w|\s]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
-        static Regex _javaDocPatternReturn = new Regex(@"@return\s?(([\w|\s]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
-        static Regex _javaDocPatternAuthor = new Regex(@"@author\s?(([\w|\s]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
+        static Regex _javaDocPatternParam = new Regex(@"@param\s(\w{0,})\s?(([\w|\s-[\n]]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
+        static Regex _javaDocPatternReturn = new Regex(@"@return\s?(([\w|\s-[\n]]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
+        static Regex _javaDocPatternAuthor = new Regex(@"@author\s?(([\w|\s-[\n]]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
 
         static Regex _xmlCommentsParamLine = new Regex(@"^.*<param name=""\w{0,}"">.*<\/param>.*$", RegexOptions.Multiline | RegexOptions.Compiled);
         static Regex _xmlCommentsReturnsLine = new Regex(@"^.*<returns>.*<\/returns>.*$", RegexOptions.Multiline | RegexOptions.Compiled);
