@@ -6,28 +6,28 @@ namespace JavaDocToXmlComment
 {
     class Program
     {
-        static Regex _javaDocPatternBeginningTag = new Regex(@"(\t{0,})\/\*\*\n", RegexOptions.Compiled);
+        static Regex _javaDocPatternBeginningTag = new Regex(@"(\t{0,})\/\*\*\r?\n", RegexOptions.Compiled);
         /// <summary>
         /// The leading tabs are captured so that the /// written in their place keeps the same
         /// indentation.
         /// </summary>
         static Regex _javaDocPatternMiddleTag = new Regex(@"^(\t{0,}) \* ", RegexOptions.Multiline | RegexOptions.Compiled);
-        static Regex _javaDocPatternEndingTag = new Regex(@"(\t{0,}) \*/.*\n", RegexOptions.Compiled);
+        static Regex _javaDocPatternEndingTag = new Regex(@"^(\t{0,}) \*/.*\n", RegexOptions.Multiline | RegexOptions.Compiled);
         /// <summary>
-        /// The class [\w|\s-[\n]] accepts word characters, whitespace and a literal '|' up to the end
-        /// of the line, so a description with other punctuation fails to match and the tag is left as
-        /// it is.
+        /// The class [\w|\s-[\r\n]] accepts word characters, whitespace and a literal '|' up to the
+        /// end of the line, so a description with other punctuation fails to match and the tag is left
+        /// as it is. A '\r' before the end of the line stays outside the element.
         /// </summary>
-        static Regex _javaDocPatternParam = new Regex(@"@param\s(\w{0,})\s?(([\w|\s-[\n]]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
-        static Regex _javaDocPatternReturn = new Regex(@"@return\s?(([\w|\s-[\n]]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
-        static Regex _javaDocPatternAuthor = new Regex(@"@author\s?(([\w|\s-[\n]]{0,}))$", RegexOptions.Multiline | RegexOptions.Compiled);
+        static Regex _javaDocPatternParam = new Regex(@"@param\s(\w{0,})\s?(([\w|\s-[\r\n]]{0,}))(?=\r?$)", RegexOptions.Multiline | RegexOptions.Compiled);
+        static Regex _javaDocPatternReturn = new Regex(@"@return\s?(([\w|\s-[\r\n]]{0,}))(?=\r?$)", RegexOptions.Multiline | RegexOptions.Compiled);
+        static Regex _javaDocPatternAuthor = new Regex(@"@author\s?(([\w|\s-[\r\n]]{0,}))(?=\r?$)", RegexOptions.Multiline | RegexOptions.Compiled);
 
         static Regex _xmlCommentsParamLine = new Regex(@"^.*<param name=""\w{0,}"">.*<\/param>.*$", RegexOptions.Multiline | RegexOptions.Compiled);
         static Regex _xmlCommentsReturnsLine = new Regex(@"^.*<returns>.*<\/returns>.*$", RegexOptions.Multiline | RegexOptions.Compiled);
         static Regex _xmlCommentsEndingTag = new Regex(@"^.*<\/summary>.*$", RegexOptions.Multiline | RegexOptions.Compiled);
 
 		//Catch all the fully replaced xml comment.
-		static Regex _xmlCommentsEntireTag = new Regex(@"(\t{0,}\/\/\/\s(.*)){1,}", RegexOptions.Compiled);
+		static Regex _xmlCommentsEntireTag = new Regex(@"(\t{0,}\/\/\/\s(.*(\n\t{0,}\/\/\/\s.*){0,}))", RegexOptions.Compiled);
 
 		//Just grab markup
 		static Regex _xmlCommentsMarkup = new Regex(@"\t{0,}\/\/\/\s", RegexOptions.Compiled);
@@ -67,8 +67,10 @@ namespace JavaDocToXmlComment
 				foreach (FileInfo file in item.GetFiles())
 				{
 					var newFileContents = GetReplacedString(file);
-					// The file is truncated and rewritten even when nothing changed, and an empty
-					// file is written back empty.
+					// Only a file that the conversion changed is written back, so a binary or other
+					// file with no JavaDoc, and an empty file, keep their bytes.
+					if (newFileContents == File.ReadAllText(file.FullName))
+						continue;
 					using (StreamWriter writer = new StreamWriter(file.FullName, false))
 					{
 						writer.Write(newFileContents);
@@ -158,9 +160,9 @@ namespace JavaDocToXmlComment
 				{
 					//Ignore a few things like <reference path ... comments
 					string matchValue = match.Groups[2].Value;
-					// Group 2 keeps only the last repetition's text, so for a run of /// lines
-					// this tests the last line; element lines from the earlier tag steps are
-					// returned unchanged.
+					// Group 2 is the run of /// lines after its first markup, so a run that starts
+					// with an element, such as an existing <summary> or the earlier tag steps' lines,
+					// is returned unchanged.
 					if (matchValue.StartsWith("<"))
 						return match.Value;
 
@@ -179,7 +181,7 @@ namespace JavaDocToXmlComment
 					string elementContents = matchValue.Substring(indexOfElementStart, matchValue.Length - indexOfElementStart);
 
 					//This will take place
-					string replaceString = whitespace + "<summary>" + whitespace + elementTag + whitespace + "</summary>" + elementContents;
+					string replaceString = whitespace + "<summary>\n" + whitespace + elementTag + whitespace + "</summary>\n" + elementContents;
 
 					return replaceString;
 
