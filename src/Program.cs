@@ -14,9 +14,11 @@ namespace JavaDocToXmlComment
         static Regex _javaDocPatternMiddleTag = new Regex(@"^(\t{0,}) \* ", RegexOptions.Multiline | RegexOptions.Compiled);
         static Regex _javaDocPatternEndingTag = new Regex(@"^(\t{0,}) \*/.*\n", RegexOptions.Multiline | RegexOptions.Compiled);
         /// <summary>
-        /// The class [\w|\s-[\r\n]] accepts word characters, whitespace and a literal '|' up to the
-        /// end of the line, so a description with other punctuation fails to match and the tag is left
-        /// as it is. A '\r' before the end of the line stays outside the element.
+        /// The class [\w|\s] accepts word characters, whitespace and a literal '|' up to the end of
+        /// the line, so a description with other punctuation fails to match and the tag is left as
+        /// it is.
+        /// Line breaks are taken out of it ([\w|\s-[\r\n]]), so a '\r' before the end of the line
+        /// stays outside the element.
         /// </summary>
         static Regex _javaDocPatternParam = new Regex(@"@param\s(\w{0,})\s?(([\w|\s-[\r\n]]{0,}))(?=\r?$)", RegexOptions.Multiline | RegexOptions.Compiled);
         static Regex _javaDocPatternReturn = new Regex(@"@return\s?(([\w|\s-[\r\n]]{0,}))(?=\r?$)", RegexOptions.Multiline | RegexOptions.Compiled);
