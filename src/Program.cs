@@ -178,12 +178,12 @@ namespace JavaDocToXmlComment
 					//Get the index of the end of the beginning of the element...
 					int indexOfElementStart = _xmlCommentsJustElement.Match(matchValue).Index;
 
-					//Split the string into the element and the content...
-					string elementTag = matchValue.Substring(0, indexOfElementStart);
+					//Split the string into the summary text and the elements...
+					string summaryText = matchValue.Substring(0, indexOfElementStart);
 					string elementContents = matchValue.Substring(indexOfElementStart, matchValue.Length - indexOfElementStart);
 
 					//This will take place
-					string replaceString = whitespace + "<summary>\n" + whitespace + elementTag + whitespace + "</summary>\n" + elementContents;
+					string replaceString = whitespace + "<summary>\n" + whitespace + summaryText + whitespace + "</summary>\n" + elementContents;
 
 					return replaceString;
 
