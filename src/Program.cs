@@ -183,9 +183,7 @@ namespace JavaDocToXmlComment
 					string elementContents = matchValue.Substring(indexOfElementStart, matchValue.Length - indexOfElementStart);
 
 					//This will take place
-					string replaceString = whitespace + "<summary>\n" + whitespace + summaryText + whitespace + "</summary>\n" + elementContents;
-
-					return replaceString;
+					return whitespace + "<summary>\n" + whitespace + summaryText + whitespace + "</summary>\n" + elementContents;
 
 				});
 			}
